@@ -12,6 +12,61 @@ public enum StatusEffect
     Poison,
     Spellbound,
 }
+
+public enum DamageType
+{
+    fire,
+    water,
+    air,
+    earth,
+    dark,
+    holy,
+}
+
+public enum EnemyState
+{
+    Standby,
+    Wander,
+    Chase,
+    Flee,
+    MeleeAttack,
+    RangedAttack,
+    Die,
+    TPose,
+    Unkonsiouss,
+}
+
+public enum EnemyType
+{
+    Melee,
+    Ranged,
+}
+
+/// <summary>
+/// The lower-cased name prefixes the monster's sound names, as in "frog_attack".
+/// </summary>
+public enum MonsterType
+{
+    Default,
+    Frog,
+}
+
+public enum Rarity
+{
+    Common,
+    Uncommon,
+    Rare,
+}
+
+/// <summary>
+/// How many melee spawn points the board's children give; a board with none hides its combat stats.
+/// </summary>
+public enum BlackBoardType
+{
+    Enemy_1SpawnPoint,
+    Enemy_2SpawnPoints,
+    Enemy_NoSpawnPoints,
+}
 #endregion
 
 [CreateAssetMenu(fileName = "Effect.asset", menuName = "StatusEffect/Effect")]
