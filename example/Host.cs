@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using CodeMonkey.Utils;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -89,5 +90,7 @@ public static class Host
             Player p = g.GetComponent<Player>();
             Engine.Log($"[look] {g.name} at {g.transform.position}{(p != null ? $", health {p.GetHealth()}" : "")}");
         }
+        foreach (TextMeshProUGUI t in Engine.Live().Where(g => g.activeInHierarchy && g.name != "Item_Text").Select(g => g.GetComponent<TextMeshProUGUI>()).Where(t => t != null && t.text != ""))
+            Engine.Log($"[look] {t.name}: {t.text}");
     }
 }

@@ -95,8 +95,4 @@ public static partial class Scenes
         Button("StartMainMenu", menuObject.transform, menu.StartMainMenu);
         Button("ExitGame", menuObject.transform, menu.ExitGame);
     }
-
-    static void MainState()
-    {
-    }
 }

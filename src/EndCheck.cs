@@ -21,7 +21,7 @@ public class EndCheck : MonoBehaviour
     void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.gameObject.tag == "Player"){
-          
+            Player.state = EndMenu.State.Victory;
             SceneManager.LoadScene("EndScreen");
         }
     }

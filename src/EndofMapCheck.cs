@@ -15,11 +15,7 @@ public class EndofMapCheck : MonoBehaviour
     {
         
     }
-    /// <summary>
-    /// This is the 3D collision callback, so it fires only for 3D colliders and rigidbodies, never
-    /// for Collider2D contacts.
-    /// </summary>
-    void OnCollisionEnter(Collision collision){
+    void OnCollisionEnter2D(Collision2D collision){
         if(collision.gameObject.tag == "Player"){
             Debug.Log("VLKjkla");
             // Moves the player's transform straight to the respawn point; the velocity is left

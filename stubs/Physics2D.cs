@@ -177,8 +177,10 @@ namespace UnityEngine
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || ra == rb || !Collide(a, b)) continue;
+                    // Solid colliders touch within a small slop; a trigger needs real overlap.
+                    float least = a.isTrigger || b.isTrigger ? 1e-4f : -contactSlop;
                     Vector2 o = Overlap(a, b);
-                    if (o.x >= -contactSlop && o.y >= -contactSlop) now.Add((a, b));
+                    if (o.x >= least && o.y >= least) now.Add((a, b));
                 }
             foreach (var (a, b) in now)
             {

@@ -28,6 +28,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void PauseMenuReturnsToStartUnfrozen()
+    {
+        TestGame.Start("MainState");
+        Host.Run("wait 5");
+        Host.Run("esc");
+        Host.Run("press StartMainMenu");
+        Assert.Equal("StartScreen", TestGame.Scene);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void EndMenuReturnsToStart()
+    {
+        TestGame.Start("EndScreen");
+        Host.Run("press StartMainMenu");
+        Assert.Equal("StartScreen", TestGame.Scene);
+    }
+
+    [Fact]
     public void ExitAsksToQuit()
     {
         TestGame.Start();
