@@ -83,14 +83,22 @@ public static class Host
         else button.ClickFunc?.Invoke();
     }
 
+    /// <summary>What a player would see: who is where, the spells in flight, the inventory, the slots and the texts.</summary>
     static void Look()
     {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Player").Concat(GameObject.FindGameObjectsWithTag("Enemy")))
+        foreach (GameObject g in Engine.Live().Where(g => g.activeInHierarchy))
         {
             Player p = g.GetComponent<Player>();
-            Engine.Log($"[look] {g.name} at {g.transform.position}{(p != null ? $", health {p.GetHealth()}" : "")}");
+            if (g.CompareTag("Player") || g.CompareTag("Enemy"))
+                Engine.Log($"[look] {g.name} at {g.transform.position}{(p != null ? $", health {p.GetHealth()}" : "")}");
+            else if (g.GetComponent<SpellComponent>() != null || g.GetComponent<EnemySpellScript>() != null)
+                Engine.Log($"[look] {g.transform.parent.name} at {g.transform.position}");
+            else if (g.name == "Item_img" && g.GetComponent<Image>().sprite != null)
+                Engine.Log($"[look] {g.transform.parent.name}: {g.GetComponent<Image>().sprite.name}");
+            else if (g.transform.Find("Item_Text") is Transform amount)
+                Engine.Log($"[look] inventory slot: {g.transform.Find("Item_Image").GetComponent<Image>().sprite?.name} {amount.GetComponent<TextMeshProUGUI>().text}");
+            else if (g.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI t && t.text != "" && g.name != "Item_Text")
+                Engine.Log($"[look] {g.name}: {t.text}");
         }
-        foreach (TextMeshProUGUI t in Engine.Live().Where(g => g.activeInHierarchy && g.name != "Item_Text").Select(g => g.GetComponent<TextMeshProUGUI>()).Where(t => t != null && t.text != ""))
-            Engine.Log($"[look] {t.name}: {t.text}");
     }
 }

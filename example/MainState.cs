@@ -70,10 +70,10 @@ public static partial class Scenes
         foreach (Item.ItemType type in Enum.GetValues<Item.ItemType>())
             assets.Set(type.ToString(), ItemPrefab(type));
 
-        Player(respawn);
+        Spells(Player(respawn), assets);
     }
 
-    static void Player(GameObject respawn)
+    static GameObject Player(GameObject respawn)
     {
         Transform hud = Obj("HUD", ui: true).transform;
         GameObject hearts = Obj("Hearts", hud, ui: true);
@@ -124,6 +124,7 @@ public static partial class Scenes
         Button("ExitGame", pauseMenu.transform, pause.ExitGame);
 
         Obj("ItemSelector").Add<Item_Selector>().Set("m_spellComponent", slotted).Set("UI_Selection", selection).Set("m_inventory", uiInventory);
+        return player;
     }
 
     /// <summary>The pickup: a trigger to be collected through, and a solid box to rest on the ground.</summary>
