@@ -83,7 +83,7 @@ public static class Host
         else button.ClickFunc?.Invoke();
     }
 
-    /// <summary>What a player would see: who is where, the spells in flight, the inventory, the slots and the texts.</summary>
+    /// <summary>What a player would see: who is where, spells in flight, pickups, the inventory, the slots and the texts.</summary>
     static void Look()
     {
         foreach (GameObject g in Engine.Live().Where(g => g.activeInHierarchy))
@@ -93,6 +93,8 @@ public static class Host
                 Engine.Log($"[look] {g.name} at {g.transform.position}{(p != null ? $", health {p.GetHealth()}" : "")}");
             else if (g.GetComponent<SpellComponent>() != null || g.GetComponent<EnemySpellScript>() != null)
                 Engine.Log($"[look] {g.transform.parent.name} at {g.transform.position}");
+            else if (g.GetComponent<ItemWorld>() is ItemWorld pickup)
+                Engine.Log($"[look] pickup {pickup.GetItem().itemType} x{pickup.GetItem().amount} at {g.transform.position}");
             else if (g.name == "Item_img" && g.GetComponent<Image>().sprite != null)
                 Engine.Log($"[look] {g.transform.parent.name}: {g.GetComponent<Image>().sprite.name}");
             else if (g.transform.Find("Item_Text") is Transform amount)

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using static Build;
 
 /// <summary>
-/// The level. Ground runs from x -30 to 42 with its top at y 0: the enemies' arena lies left of a
-/// low wall at x -8; the player starts at the respawn point at x 0 and finds, going right, a
+/// The level. Ground runs from x -60 to 42 with its top at y 0: the enemies' arena lies left of a
+/// fire door at x -6 and a low wall at x -10; the player starts at the respawn point at x 0 and finds, going right, a
 /// checkpoint, a switch with its door, a hidden room, birdsong, a jump-through platform, a water
 /// pit, a gap into the end of the map, a respawning block and the level's end at x 38.
 /// </summary>
@@ -23,12 +23,12 @@ public static partial class Scenes
         prefabs = Obj("Prefabs", active: false).transform;
         MainCamera(0, 2);
 
-        Box("Ground", -4.5f, -0.5f, 51, 1, "Terrain");
+        Box("Ground", -19.5f, -0.5f, 81, 1, "Terrain");
         Box("PitFloor", 22.5f, -2.5f, 3, 1, "Terrain");
         Box("Ground2", 25.5f, -0.5f, 3, 1, "Terrain");
         Box("Ground3", 35.5f, -0.5f, 13, 1, "Terrain");
-        Box("LeftWall", -30.5f, 4, 1, 10, "Terrain");
-        Box("ArenaWall", -8, 0.5f, 0.5f, 1, "Terrain");
+        Box("LeftWall", -60.5f, 4, 1, 10, "Terrain");
+        Box("ArenaWall", -10, 0.2f, 0.5f, 0.4f, "Terrain");
         Box("RightWall", 42.5f, 4, 1, 10, "Terrain");
         Box("Platform", 18, 2, 3, 0.2f, "JumpThrough");
 
@@ -71,6 +71,7 @@ public static partial class Scenes
             assets.Set(type.ToString(), ItemPrefab(type));
 
         Spells(Player(respawn), assets);
+        Enemies();
     }
 
     static GameObject Player(GameObject respawn)

@@ -59,11 +59,7 @@ public class BlackBoard : MonoBehaviour
     public Material originalMaterial { get { return _originalMaterial; } }
     public Material burnedMaterial { get { return _burnedMaterial; } }
     public Material paralyzedMaterial { get { return _paralyzedMaterial; } }
-    /// <summary>
-    /// Returns the paralyzed material, not _poisonMaterial; a poisoned enemy shows the paralyzed
-    /// look until this changes.
-    /// </summary>
-    public Material poisonMaterial { get { return _paralyzedMaterial; } }
+    public Material poisonMaterial { get { return _poisonMaterial; } }
     public Material spellboundMaterial { get { return _spellboundMaterial; } }
     public Material slowedSnowMaterial { get { return _slowedSnowMaterial; } }
     public Material slowedWindMaterial { get { return _slowedWindMaterial; } }

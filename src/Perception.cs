@@ -36,6 +36,7 @@ public class Perception : MonoBehaviour
                 if (hit.collider.gameObject.tag == "Player")
                 {
                     board.playerVisible = true;
+                    PlayerDirection();
 
                     if (IsPlayerInRange(attackRange))
                     {

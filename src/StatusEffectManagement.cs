@@ -219,13 +219,13 @@ public class StatusEffectManagement : MonoBehaviour
                     break;
                 case DamageType.dark:
                     effect = StatusEffect.Poison;
-                    if (board.resistingFire)
-                        resistance = board.resistanceEarth;
+                    if (board.resistingDark)
+                        resistance = board.resistanceDark;
                     break;
                 case DamageType.holy:
                     effect = StatusEffect.Paralyzed;
-                    if (board.resistingFire)
-                        resistance = board.resistanceEarth;
+                    if (board.resistingHoly)
+                        resistance = board.resistanceHoly;
                     break;
                 default: break;
             }

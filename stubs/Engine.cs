@@ -176,8 +176,9 @@ namespace UnityEngine
                 if (o is GameObject g) foreach (Component c in g.components.ToList()) Send(c, "OnValidate");
                 else if (o is ScriptableObject so) SendObject(so, "OnValidate");
             }
+            // An object that an earlier Awake activated is awake already.
             foreach (GameObject g in made.OfType<GameObject>())
-                if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Wake(c);
+                if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) if (!(c is Behaviour b && b.awoken)) Wake(c);
             Log($"[scene] {name} loaded");
         }
 

@@ -73,7 +73,7 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         const float contactSlop = 0.01f;
         static readonly bool[,] ignored = new bool[32, 32];
-        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static List<(Collider2D, Collider2D)> touching = new List<(Collider2D, Collider2D)>();
 
         internal static void Reset()
         {
@@ -170,7 +170,8 @@ namespace UnityEngine
 
         static void Contacts(List<Collider2D> colliders)
         {
-            var now = new HashSet<(Collider2D, Collider2D)>();
+            // Pairs are kept in the colliders' order, so messages go out in the same order every run.
+            var now = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
@@ -182,24 +183,27 @@ namespace UnityEngine
                     Vector2 o = Overlap(a, b);
                     if (o.x >= least && o.y >= least) now.Add((a, b));
                 }
+            var before = new HashSet<(Collider2D, Collider2D)>(touching);
             foreach (var (a, b) in now)
             {
                 bool trigger = a.isTrigger || b.isTrigger;
-                bool stays = touching.Contains((a, b));
-                if (trigger) { if (!stays) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); } }
+                bool stays = before.Contains((a, b));
+                // Of the two, the newer object hears of the contact first.
+                if (trigger) { if (!stays) { Send(b, "OnTriggerEnter2D", a); Send(a, "OnTriggerEnter2D", b); } }
                 else
                 {
                     string message = stays ? "OnCollisionStay2D" : "OnCollisionEnter2D";
-                    Send(a, message, new Collision2D { collider = b, otherCollider = a });
                     Send(b, message, new Collision2D { collider = a, otherCollider = b });
+                    Send(a, message, new Collision2D { collider = b, otherCollider = a });
                 }
             }
-            foreach (var (a, b) in touching.Where(p => !now.Contains(p)))
+            var current = new HashSet<(Collider2D, Collider2D)>(now);
+            foreach (var (a, b) in touching.Where(p => !current.Contains(p)))
                 if (a && b && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
                 {
                     bool trigger = a.isTrigger || b.isTrigger;
-                    Send(a, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger ? (object)b : new Collision2D { collider = b, otherCollider = a });
                     Send(b, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger ? (object)a : new Collision2D { collider = a, otherCollider = b });
+                    Send(a, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger ? (object)b : new Collision2D { collider = b, otherCollider = a });
                 }
             touching = now;
         }
