@@ -49,15 +49,16 @@ public static class Host
                     break;
                 case "scroll": Input.mouseScrollDelta = new Vector2(0, words[++i] == "up" ? 1 : -1); break;
                 case "press":
-                    string name = words[++i];
-                    int index = 1;
-                    if (i + 1 < words.Length && int.TryParse(words[i + 1], out index)) i++;
-                    else index = 1;
-                    Press(name, index);
+                    string button = words[++i];
+                    bool counted = i + 1 < words.Length && int.TryParse(words[i + 1], out int nth);
+                    Press(button, counted ? int.Parse(words[++i], inv) : 1);
                     break;
                 case "slide":
-                    string slider = words[++i];
-                    Engine.Live().First(g => g.name == slider && g.activeInHierarchy).GetComponent<Slider>().value = float.Parse(words[++i], inv);
+                    string sliderName = words[++i];
+                    Slider slider = Engine.Live().Where(g => g.name == sliderName && g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+                    float value = float.Parse(words[++i], inv);
+                    if (slider == null) Engine.Log($"[host] no slider '{sliderName}'");
+                    else slider.value = value;
                     break;
                 case "look": Look(); break;
                 case "wait": frames = int.Parse(words[++i]); break;

@@ -31,8 +31,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Escape, Return, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, D, E, F, Q, S, W, LeftArrow, RightArrow, Mouse0, Mouse1,
+        None, Space, Escape, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        E, F, Q, W, Mouse0, Mouse1,
     }
 
     /// <summary>The host sets this frame's input before Engine.Frame; it is cleared after the frame.</summary>
@@ -72,8 +72,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Log("[warning] " + message);
-        public static void LogError(object message) => Engine.Log("[error] " + message);
         /// <summary>Gizmo lines are only drawn in the editor's scene view; a text host draws nothing.</summary>
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }

@@ -231,11 +231,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Frames(int count)
-        {
-            for (int i = 0; i < count; i++) Frame();
-        }
-
         static void Render()
         {
             Camera cam = Camera.main;

@@ -87,8 +87,6 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
-
         static IEnumerable<Collider2D> Colliders(int layerMask) =>
             Engine.LiveComponents<Collider2D>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0);
 

@@ -81,7 +81,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         /// <summary>A trigger stays set until the state machine would consume it; here it stays set.</summary>
         public void SetTrigger(string name) => parameters[name] = true;
     }

@@ -71,8 +71,8 @@ public class ItemTests
         Assert.Equal("RedBerry", dropped.GetComponent<SpriteRenderer>().sprite.name);
     }
 
-    [Fact]
-    public void SlotsTakeTheSelectedItemOnlyWhileItsAmountAllows()
+    /// <summary>Walks over the two frog legs beside the start and slots them in Q and W.</summary>
+    static void SlotBothFrogLegsInQAndW()
     {
         TestGame.Start("MainState");
         Host.Run("right x12");
@@ -80,6 +80,12 @@ public class ItemTests
         Host.Run("4");
         Host.Run("q");
         Host.Run("w");
+    }
+
+    [Fact]
+    public void SlotsTakeTheSelectedItemOnlyWhileItsAmountAllows()
+    {
+        SlotBothFrogLegsInQAndW();
         Host.Run("e");
         Assert.Equal("FrogLeg", Slot("Q").sprite.name);
         Assert.Equal("FrogLeg_W", TestGame.Find("Effect_W").GetComponent<Image>().sprite.name);
@@ -91,12 +97,7 @@ public class ItemTests
     [Fact]
     public void ASlotWhoseItemRanOutIsFreed()
     {
-        TestGame.Start("MainState");
-        Host.Run("right x12");
-        Host.Run("wait 2");
-        Host.Run("4");
-        Host.Run("q");
-        Host.Run("w");
+        SlotBothFrogLegsInQAndW();
         Host.Run("1");
         Host.Run("e");
         Host.Run("mouse 6 3");
