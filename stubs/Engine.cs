@@ -345,12 +345,9 @@ namespace UnityEngine
                 asset.name = original.name + "(Clone)";
                 return (T)asset;
             }
+            // The copies are made with their components asleep; nothing in them can wake while the tree is put together.
             var map = new Dictionary<Object, Object>();
-            bool wasBuilding = building;
-            building = true;
-            GameObject copy;
-            try { copy = CloneTree(source, map); }
-            finally { building = wasBuilding; }
+            GameObject copy = CloneTree(source, map);
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList())
                 CopyFields(pair.Key, pair.Value, map);
             copy.name = source.name + "(Clone)";
