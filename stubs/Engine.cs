@@ -14,7 +14,6 @@ namespace UnityEngine
         /// <summary>Every line the game logged and every device report, in order.</summary>
         public static readonly List<string> Output = new List<string>();
         public static bool Echo = true;
-        public static int Errors;
         public static bool QuitRequested;
         /// <summary>Unscaled seconds per frame.</summary>
         public static float FrameTime = 0.02f;
@@ -44,7 +43,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear(); built.Clear(); doomed.Clear(); coroutines.Clear(); hovered.Clear();
-            Output.Clear(); Errors = 0; QuitRequested = false; pendingScene = null; fixedClock = 0;
+            Output.Clear(); QuitRequested = false; pendingScene = null; fixedClock = 0;
             Time.Reset(); Input.EndFrame(); Physics2D.Reset(); SceneManagement.SceneManager.Reset();
         }
 
@@ -121,7 +120,6 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Errors++;
                 Exception inner = e.InnerException ?? e;
                 Log($"[error] {inner.GetType().Name}: {inner.Message} in {type.Name}.{message}");
                 return null;
@@ -286,7 +284,6 @@ namespace UnityEngine
                 try { more = top.MoveNext(); }
                 catch (Exception e)
                 {
-                    Errors++;
                     Log($"[error] {e.GetType().Name}: {e.Message} in coroutine of {co.owner.GetType().Name}");
                     more = false;
                     co.routines.Clear();
