@@ -60,6 +60,7 @@ public class PauseMenu : MonoBehaviour
     {
         // timeScale has to be restored before the scene load, or the next scene starts frozen.
         Time.timeScale = 1;
+        AudioManager.GetInstance().ResumeBackgroundLoop();
         SceneManager.LoadScene("StartScreen");
     }
     public void ResumeGame()
