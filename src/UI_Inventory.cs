@@ -55,7 +55,7 @@ public class UI_Inventory : MonoBehaviour
         {
             List<Item> list = m_inventory.GetItemList();
             // Scrolling up wraps from the last slot to the first, so with three items 3 becomes 1.
-            m_mouseSelection = m_mouseSelection == list.Count ? 1 : m_mouseSelection + 1;
+            m_mouseSelection = m_mouseSelection >= list.Count ? 1 : m_mouseSelection + 1;
 
             m_selector.transform.position = m_itemSlotContainer.GetChild(m_mouseSelection).Find("Item_Image").GetComponent<Image>().transform.position;
             m_selectedItem = list[m_mouseSelection - 1];

@@ -110,6 +110,20 @@ public class ItemTests
     }
 
     [Fact]
+    public void ScrollingUpFromAnEntryThatRanOutWrapsToTheFirst()
+    {
+        SlotBothFrogLegsInQAndW();
+        Host.Run("1");
+        Host.Run("e");
+        Host.Run("scroll down");
+        Host.Run("mouse 6 3");
+        Host.Run("click");
+        Host.Run("scroll up");
+        Assert.Equal(Item.ItemType.CyclopsEye, UI.getSelcetedItem().itemType);
+        Assert.False(TestGame.Logged("[error]"));
+    }
+
+    [Fact]
     public void CastingWithAnEmptySlotFlashesIt()
     {
         TestGame.Start("MainState");
