@@ -50,12 +50,12 @@ public static class Host
                 case "scroll": Input.mouseScrollDelta = new Vector2(0, words[++i] == "up" ? 1 : -1); break;
                 case "press":
                     string button = words[++i];
-                    bool counted = i + 1 < words.Length && int.TryParse(words[i + 1], out int nth);
-                    Press(button, counted ? int.Parse(words[++i], inv) : 1);
+                    if (i + 1 < words.Length && int.TryParse(words[i + 1], out int nth)) { i++; Press(button, nth); }
+                    else Press(button);
                     break;
                 case "slide":
                     string sliderName = words[++i];
-                    Slider slider = Engine.Live().Where(g => g.name == sliderName && g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+                    Slider slider = Named<Slider>(sliderName);
                     float value = float.Parse(words[++i], inv);
                     if (slider == null) Engine.Log($"[host] no slider '{sliderName}'");
                     else slider.value = value;
@@ -78,11 +78,15 @@ public static class Host
     /// <summary>Clicks the index-th active button of that name, as a mouse click on it would.</summary>
     public static void Press(string name, int index = 1)
     {
-        Button_UI button = Engine.Live().Where(g => g.name == name && g.activeInHierarchy)
-            .Select(g => g.GetComponent<Button_UI>()).Where(b => b != null).Skip(index - 1).FirstOrDefault();
+        Button_UI button = Named<Button_UI>(name, index);
         if (button == null) Engine.Log($"[host] no button '{name}'");
         else button.ClickFunc?.Invoke();
     }
+
+    /// <summary>The index-th component of that type on an active object of that name, or null.</summary>
+    static T Named<T>(string name, int index = 1) where T : Component =>
+        Engine.Live().Where(g => g.name == name && g.activeInHierarchy)
+            .Select(g => g.GetComponent<T>()).Where(c => c != null).Skip(index - 1).FirstOrDefault();
 
     /// <summary>What a player would see: who is where, spells in flight, pickups, the inventory, the slots and the texts.</summary>
     static void Look()
