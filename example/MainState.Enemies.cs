@@ -31,9 +31,9 @@ public static partial class Scenes
         GameObject spell = EnemySpellPool();
         var loot = new List<LootData>
         {
-            Loot(Rarity.Common, Spawner(prefabs, "FrogLegLoot", Item.ItemType.FrogLeg, 1)),
-            Loot(Rarity.Uncommon, Spawner(prefabs, "MoonGrassLoot", Item.ItemType.MoonGrass, 1)),
-            Loot(Rarity.Rare, Spawner(prefabs, "MagmaBloomLoot", Item.ItemType.MagmaBloom, 1)),
+            Entry<LootData>(Rarity.Common, Spawner(prefabs, "FrogLegLoot", Item.ItemType.FrogLeg, 1)),
+            Entry<LootData>(Rarity.Uncommon, Spawner(prefabs, "MoonGrassLoot", Item.ItemType.MoonGrass, 1)),
+            Entry<LootData>(Rarity.Rare, Spawner(prefabs, "MagmaBloomLoot", Item.ItemType.MagmaBloom, 1)),
         };
 
         GameObject frog = Enemy("Frog", null, -12, MonsterType.Frog, EnemyType.Melee, hitbox, spell, loot, 5, 1.5f);
@@ -52,9 +52,9 @@ public static partial class Scenes
         var slots = new List<GameObject> { Obj("Slot1", null, -50, 0.5f), Obj("Slot2", null, -53, 0.5f), Obj("Slot3", null, -56, 0.5f) };
         Obj("EnemyShowcase").Add<EnemyShowcase>().Set("minSpawn", 2).Set("maxSpawn", 4).Set("spawnList", slots).Set("table", new List<SpawnData>
         {
-            Spawn(Rarity.Common, Enemy("BrutePrefab", prefabs, 0, MonsterType.Default, EnemyType.Melee, hitbox, spell, loot, 5, 1.5f)),
-            Spawn(Rarity.Uncommon, Enemy("FrogPrefab", prefabs, 0, MonsterType.Frog, EnemyType.Melee, hitbox, spell, loot, 5, 1.5f)),
-            Spawn(Rarity.Rare, Enemy("CasterPrefab", prefabs, 0, MonsterType.Default, EnemyType.Ranged, hitbox, spell, loot, 8, 7)),
+            Entry<SpawnData>(Rarity.Common, Enemy("BrutePrefab", prefabs, 0, MonsterType.Default, EnemyType.Melee, hitbox, spell, loot, 5, 1.5f)),
+            Entry<SpawnData>(Rarity.Uncommon, Enemy("FrogPrefab", prefabs, 0, MonsterType.Frog, EnemyType.Melee, hitbox, spell, loot, 5, 1.5f)),
+            Entry<SpawnData>(Rarity.Rare, Enemy("CasterPrefab", prefabs, 0, MonsterType.Default, EnemyType.Ranged, hitbox, spell, loot, 8, 7)),
         });
     }
 
@@ -65,21 +65,9 @@ public static partial class Scenes
         return data.Set("effect", effect).Set("effectDuration", duration);
     }
 
-    static LootData Loot(Rarity rarity, GameObject spawn)
-    {
-        LootData data = ScriptableObject.CreateInstance<LootData>();
-        data.rarity = rarity;
-        data.objToSpawn = spawn;
-        return data;
-    }
-
-    static SpawnData Spawn(Rarity rarity, GameObject enemy)
-    {
-        SpawnData data = ScriptableObject.CreateInstance<SpawnData>();
-        data.rarity = rarity;
-        data.objToSpawn = enemy;
-        return data;
-    }
+    /// <summary>A loot or spawn table entry: what it spawns, and how rare it is.</summary>
+    static T Entry<T>(Rarity rarity, GameObject spawn) where T : ScriptableObject =>
+        ScriptableObject.CreateInstance<T>().Set("rarity", rarity).Set("objToSpawn", spawn);
 
     /// <summary>An enemy with its board, AI, sight, status effects and loot; children 0 and 1 are its melee spawn points.</summary>
     static GameObject Enemy(string name, Transform parent, float x, MonsterType monster, EnemyType type, GameObject hitbox, GameObject spell,
