@@ -30,18 +30,6 @@ public class AudioTests
     }
 
     [Fact]
-    public void LeavingThroughThePauseMenuResumesTheMusic()
-    {
-        TestGame.Start("MainState");
-        Host.Run("wait 20");
-        Host.Run("esc");
-        Host.Run("press StartMainMenu");
-        Host.Run("wait 5");
-        Assert.Equal("StartScreen", TestGame.Scene);
-        Assert.True(Music.isPlaying);
-    }
-
-    [Fact]
     public void SfxVolumeClampsToZeroAndOne()
     {
         TestGame.Start();

@@ -28,14 +28,16 @@ public class MenuTests
     }
 
     [Fact]
-    public void PauseMenuReturnsToStartUnfrozen()
+    public void PauseMenuReturnsToStartUnfrozenWithTheMusicPlaying()
     {
         TestGame.Start("MainState");
         Host.Run("wait 5");
         Host.Run("esc");
         Host.Run("press StartMainMenu");
+        Host.Run("wait 5");
         Assert.Equal("StartScreen", TestGame.Scene);
         Assert.Equal(1f, Time.timeScale);
+        Assert.True(GameObject.FindGameObjectWithTag("JukeBox").GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]
