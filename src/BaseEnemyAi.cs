@@ -74,14 +74,14 @@ public class BaseEnemyAi : MonoBehaviour
     }
 
     /// <summary>
-    /// Standby becomes Wander once. Die, and the TPose set during the death dissolve, are otherwise
-    /// reclassified by visibility and range, so TPose lasts only one frame.
+    /// Standby becomes Wander once. Die, and the TPose set during the death dissolve, are kept;
+    /// every other state is reclassified by visibility and range.
     /// </summary>
     private void DefineEnemyState(){
         if(board.enemyState == EnemyState.Standby){
             board.enemyState = EnemyState.Wander;
         }
-        if(board.enemyState != EnemyState.Die && board.enemyState != EnemyState.Standby){
+        if(board.enemyState != EnemyState.Die && board.enemyState != EnemyState.Standby && board.enemyState != EnemyState.TPose){
             if(board.playerVisible) {
             if (board.playerAttackRange){
                 if(board.enemyType == EnemyType.Melee){
@@ -162,9 +162,9 @@ public class BaseEnemyAi : MonoBehaviour
         if(!jumpingNotAllowed){
             if(board.enemyState == EnemyState.Chase){
                 // new_dir is already a world position here, unlike the Wander path, which adds it
-                // to the transform position.
+                // to the transform position; the clearance probe takes its offset from the enemy.
                 if(CheckForFloor(dir)){ 
-                    floor_ray = new Vector3((dir.x + board.jumpHeight) / 4, (dir.y + board.jumpHeight) / 4, dir.z);
+                    floor_ray = new Vector3((dir.x - transform.position.x + board.jumpHeight) / 4, (dir.y - transform.position.y + board.jumpHeight) / 4, dir.z);
                 
                     if(!CheckForWallAtPosition(this.transform.position +floor_ray)){
                         return true;
@@ -259,11 +259,11 @@ public class BaseEnemyAi : MonoBehaviour
     }
 
     /// <summary>
-    /// The jump flag goes on 0.5 s after takeoff, and chase-jumps stay blocked for the next 2.5 s.
+    /// The jump flag goes on at takeoff, and chase-jumps stay blocked for the next 3 s.
     /// </summary>
     IEnumerator JumpCoolDown(){
-        yield return new WaitForSeconds(0.5f);
         jumpAttack = true;
+        yield return new WaitForSeconds(0.5f);
         yield return new WaitForSeconds(2.5f);
         jumpAttack = false;
     }
@@ -271,7 +271,7 @@ public class BaseEnemyAi : MonoBehaviour
 
         // Moves at most movementSpeed per second straight toward the player, and only while there
         // is floor under the next step.
-        if(!CheckForWalls(board.player.transform.position) && CheckForFloor(Vector2.MoveTowards(transform.position, board.player.transform.position, board.movementSpeed * Time.deltaTime))){
+        if(!CheckForWalls(board.player.transform.position - transform.position) && CheckForFloor(Vector2.MoveTowards(transform.position, board.player.transform.position, board.movementSpeed * Time.deltaTime))){
             Vector2 dirTowards = Vector2.MoveTowards(transform.position, board.player.transform.position, board.movementSpeed * Time.deltaTime);
 
             if (transform.position.x > dirTowards.x){
@@ -288,7 +288,7 @@ public class BaseEnemyAi : MonoBehaviour
 
     private void Flee(){
         // A negative maxDistanceDelta makes MoveTowards step away from the player.
-        if(!CheckForWalls(board.player.transform.position * -1) && CheckForFloor(Vector2.MoveTowards(transform.position, board.player.transform.position, -1 * board.movementSpeed * Time.deltaTime))){
+        if(!CheckForWalls(transform.position - board.player.transform.position) && CheckForFloor(Vector2.MoveTowards(transform.position, board.player.transform.position, -1 * board.movementSpeed * Time.deltaTime))){
             Vector2 dirTowards = Vector2.MoveTowards(transform.position, board.player.transform.position, -1 * board.movementSpeed * Time.deltaTime);
 
             if (transform.position.x > dirTowards.x){
@@ -362,6 +362,8 @@ public class BaseEnemyAi : MonoBehaviour
 
     private void CheckDeath(){
         // Death runs a dissolve: TPose holds the state during the 1.5 s fade, then Die is set.
+        // A hit during the fade starts no second dissolve.
+        if(board.enemyState == EnemyState.TPose || board.enemyState == EnemyState.Die) return;
         if(board.health <= 0){            
             board.enemyState = EnemyState.TPose;
             

@@ -73,6 +73,24 @@ public class EnemyTests
         Assert.Equal(side > 0, hitbox.GetComponent<SpriteRenderer>().flipX);
         Assert.True(TestGame.Logged("clip default_attack"));
         if (side > 1.5f) Assert.True(brute.position.x > start);
+        // One chase jump per cooldown: its sideways push is not added frame after frame.
+        Assert.True(Mathf.Abs(brute.GetComponent<Rigidbody2D>().velocity.x) < 0.5f);
+    }
+
+    [Fact]
+    public void ChaseAndFleeStopAtAWall()
+    {
+        TestGame.Level();
+        TestGame.Place(-9.25f, 0.5f);
+        Host.Run("wait 100");
+        Assert.True(Enemy("Frog").transform.position.x < -10.9f);
+        TestGame.Level();
+        Transform caster = Enemy("Caster").transform;
+        caster.position = new Vector3(-59.2f, 0.5f);
+        TestGame.Place(-57.5f, 0.5f);
+        Host.Run("wait 30");
+        Assert.Equal(EnemyState.Flee, Board("Caster").enemyState);
+        Assert.Equal(-59.2f, caster.position.x, 2);
     }
 
     [Fact]
@@ -120,6 +138,7 @@ public class EnemyTests
         Assert.True(TestGame.Logged("clip frog_death"));
         Host.Run("wait 45");
         Assert.True(frog.GetComponent<SpriteRenderer>().material.GetFloat("_Threshold") > 0.4f);
+        Assert.Equal(EnemyState.TPose, frog.GetComponent<BlackBoard>().enemyState);
         Host.Run("wait 50");
         Assert.False(frog);
         GameObject[] loot = Engine.Live().Where(g => g.name == "pfItemWorld(Clone)" && Mathf.Abs(g.transform.position.x - at.x) < 1.5f).ToArray();
