@@ -19,7 +19,7 @@ public class MeleeBehaviour : MonoBehaviour
     void Start()
     {
         m_spriteRenderer = GetComponent<SpriteRenderer>();
-        m_enemy = GetComponent<GameObject>();
+        m_enemy = gameObject;
         m_spriteRenderer.flipX = m_IsGoingRight;
     }
 

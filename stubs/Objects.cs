@@ -84,7 +84,8 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => typeof(T).IsInterface || typeof(Component).IsAssignableFrom(typeof(T)) ? components.OfType<T>().FirstOrDefault()
+            : throw new ArgumentException($"GetComponent<{typeof(T).Name}>: not a Component or an interface");
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInParent<T>()
         {

@@ -212,6 +212,8 @@ public class EnemyTests
     {
         TestGame.Start("MainState");
         Transform guard = Enemy("Guard").transform;
+        Host.Run("");
+        Assert.True(guard.GetComponent<SpriteRenderer>().flipX);
         float min = guard.position.x, max = guard.position.x;
         for (int i = 0; i < 300; i++)
         {
