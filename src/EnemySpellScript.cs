@@ -69,8 +69,9 @@ public class EnemySpellScript : MonoBehaviour
             throw new Exception("Error, trying to Cast a spell without having set the caster beforehend.");
         }
 
-        //ignore collision between enemy spell, and enemies.
-        Physics2D.IgnoreLayerCollision(this.gameObject.layer, LayerMask.NameToLayer("Enemy"), true);
+        //ignore collision between this enemy spell, and enemies.
+        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+            Physics2D.IgnoreCollision(GetComponent<Collider2D>(), enemy.GetComponent<Collider2D>(), true);
 
         m_parried = false;
 		m_isBeingRendered = false;
@@ -249,7 +250,8 @@ public class EnemySpellScript : MonoBehaviour
             m_parried = collision.gameObject.GetComponent<Player>().m_parry;
             if (m_parried)
             {
-                Physics2D.IgnoreLayerCollision(this.gameObject.layer, LayerMask.NameToLayer("Enemy"), false);
+                foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+                    Physics2D.IgnoreCollision(GetComponent<Collider2D>(), enemy.GetComponent<Collider2D>(), false);
                 if(m_parent == null)
                 {
                     return;
@@ -280,7 +282,7 @@ public class EnemySpellScript : MonoBehaviour
             m_spellWarningImage.SetActive(false);
         }
 
-        // Only a parried shot can hit enemies, since the layer ignore was lifted only on parry.
+        // Only a parried shot can hit enemies, since its ignore was lifted only on parry.
         if (m_parried && collision.gameObject.layer == LayerMask.NameToLayer("Enemy"))
         {
             m_spellTrail.gameObject.SetActive(false);

@@ -74,11 +74,20 @@ namespace UnityEngine
         const float contactSlop = 0.01f;
         static readonly bool[,] ignored = new bool[32, 32];
         static List<(Collider2D, Collider2D)> touching = new List<(Collider2D, Collider2D)>();
+        static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Reset()
         {
             Array.Clear(ignored, 0, ignored.Length);
             touching.Clear();
+            ignoredPairs.Clear();
+        }
+
+        /// <summary>Turns contacts between these two colliders off or on again.</summary>
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
+        {
+            if (ignore) { ignoredPairs.Add((a, b)); ignoredPairs.Add((b, a)); }
+            else { ignoredPairs.Remove((a, b)); ignoredPairs.Remove((b, a)); }
         }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -124,7 +133,7 @@ namespace UnityEngine
                 return (nearest - point).magnitude <= radius;
             }).ToArray();
 
-        static bool Collide(Collider2D a, Collider2D b) => !ignored[a.gameObject.layer, b.gameObject.layer];
+        static bool Collide(Collider2D a, Collider2D b) => !ignored[a.gameObject.layer, b.gameObject.layer] && !ignoredPairs.Contains((a, b));
 
         /// <summary>Overlap on each axis; negative is a gap.</summary>
         static Vector2 Overlap(Collider2D a, Collider2D b)

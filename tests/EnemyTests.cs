@@ -46,6 +46,7 @@ public class EnemyTests
         enemySpellPool.Instance.CastSpell(brute, null, TestGame.Player.transform.position);
         EnemySpellScript spell = EnemySpells.Single().GetComponent<EnemySpellScript>();
         Assert.True(Until(() => spell.m_parried, 30));
+        enemySpellPool.Instance.CastSpell(Enemy("Caster"), null, Enemy("Caster").transform.position + new Vector3(0, 20));
         Assert.True(Until(() => Board("Brute").health < 3, 30));
         Assert.False(spell.gameObject.activeSelf);
     }
