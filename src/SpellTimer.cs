@@ -8,6 +8,12 @@ public class SpellTimer : MonoBehaviour
 {
     [SerializeField]
     private float timer;
+    private float m_duration;
+
+    private void Awake()
+    {
+        m_duration = timer;
+    }
 
     //destroy instantiates gameObject after specific amount of time.
     private void Update()
@@ -15,6 +21,8 @@ public class SpellTimer : MonoBehaviour
         timer -= Time.deltaTime;
         if(timer <= 0)
         {
+            // The next use of the pooled spell starts with the full time again.
+            timer = m_duration;
             gameObject.SetActive(false);
             GameObject spellParent = transform.parent.gameObject;
             // The pool is found from the grandparent; anything not under a spellPool is assumed to

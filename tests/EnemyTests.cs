@@ -169,11 +169,16 @@ public class EnemyTests
     {
         TestGame.Level();
         GameObject caster = Enemy("Caster");
-        enemySpellPool.Instance.CastSpell(caster, null, caster.transform.position + new Vector3(1, -5));
-        Host.Run("wait 20");
-        Assert.Empty(EnemySpells);
-        Host.Run("wait 15");
-        Assert.Equal(10, Pooled);
+        // Every pooled spell ends on terrain once, and the first one a second time.
+        for (int i = 0; i < 11; i++)
+        {
+            enemySpellPool.Instance.CastSpell(caster, null, caster.transform.position + new Vector3(1, -5));
+            Host.Run("wait 20");
+            Assert.Empty(EnemySpells);
+            Assert.Contains(Engine.Live(), g => g.name == "SpellDestruction" && g.activeInHierarchy);
+            Host.Run("wait 15");
+            Assert.Equal(10, Pooled);
+        }
         enemySpellPool.Instance.CastSpell(caster, null, caster.transform.position + new Vector3(0, 20));
         Host.Run("wait 90");
         Assert.Single(EnemySpells);
