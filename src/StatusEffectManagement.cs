@@ -189,12 +189,12 @@ public class StatusEffectManagement : MonoBehaviour
     /// </summary>
     public void GiveStatus(DamageType dmg)
     {
-        oneTime = false;
         StatusEffect effect = StatusEffect.Normal;
         int resistance = 0;
 
         if (board.status == StatusEffect.Normal)
         {
+            oneTime = false;
             switch (dmg)
             {
                 case DamageType.fire:

@@ -71,6 +71,9 @@ public class StatusEffectTests
         Assert.Equal(StatusEffect.Slow, Give("Brute", DamageType.water));
         Host.Run("wait 2");
         Assert.Equal(1f, Board("Brute").movementSpeed);
+        TestGame.Find("Brute").GetComponent<StatusEffectManagement>().GiveStatus(DamageType.fire);
+        Host.Run("wait 2");
+        Assert.Equal(1f, Board("Brute").movementSpeed);
         Assert.Equal("SlowedSnow", Look("Brute"));
         Host.Run("wait 100");
         Assert.Equal(2f, Board("Brute").movementSpeed);
