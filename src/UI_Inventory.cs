@@ -51,7 +51,7 @@ public class UI_Inventory : MonoBehaviour
     /// </summary>
     private void MouseSelect()
     {
-        if (Input.mouseScrollDelta.y > 0)
+        if (Input.mouseScrollDelta.y > 0 && m_inventory.GetItemList().Count > 0)
         {
             List<Item> list = m_inventory.GetItemList();
             // Scrolling up wraps from the last slot to the first, so with three items 3 becomes 1.
@@ -62,12 +62,12 @@ public class UI_Inventory : MonoBehaviour
 
             m_selector.gameObject.SetActive(true);
         }
-        if (Input.mouseScrollDelta.y < 0)
+        if (Input.mouseScrollDelta.y < 0 && m_inventory.GetItemList().Count > 0)
         {
             List<Item> list = m_inventory.GetItemList();
             // Scrolling down wraps from the first slot to the last, so with three items 1 becomes
-            // 3.
-            m_mouseSelection = m_mouseSelection < 2 ? list.Count : m_mouseSelection - 1;
+            // 3; from past the last slot it goes to the last.
+            m_mouseSelection = m_mouseSelection < 2 || m_mouseSelection > list.Count ? list.Count : m_mouseSelection - 1;
 
             m_selector.transform.position = m_itemSlotContainer.GetChild(m_mouseSelection).Find("Item_Image").GetComponent<Image>().transform.position;
             m_selectedItem = list[m_mouseSelection - 1];

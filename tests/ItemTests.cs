@@ -124,6 +124,22 @@ public class ItemTests
     }
 
     [Fact]
+    public void ScrollingDownFromPastTheEndOrInAnEmptyInventoryStaysInTheList()
+    {
+        TestGame.Start("MainState");
+        Host.Run("wait 1");
+        Host.Run("scroll down");
+        foreach (Item.ItemType type in new[] { Item.ItemType.CyclopsEye, Item.ItemType.BasiliskHead })
+            for (int i = 0; i < 10; i++) Inventory.RemoveItem(new Item { itemType = type });
+        Host.Run("scroll down");
+        Assert.False(TestGame.Logged("[error]"));
+        for (int i = 0; i < 10; i++) Inventory.RemoveItem(new Item { itemType = Item.ItemType.MinotaurHoof });
+        Host.Run("scroll up");
+        Host.Run("scroll down");
+        Assert.False(TestGame.Logged("[error]"));
+    }
+
+    [Fact]
     public void CastingWithAnEmptySlotFlashesIt()
     {
         TestGame.Start("MainState");
