@@ -180,8 +180,8 @@ public class Player : MonoBehaviour
         inventoryItems = Item_Selector.Instance.GetItems();
 
         // The first click casts from the three selected items, and the remaining shots from that
-        // spell fire one by one on the timer below.
-        if (m_canShoot && Input.GetKeyDown(KeyCode.Mouse0) && m_numberOfShots == 0)
+        // spell fire one by one on the timer below. A click while the game is paused casts nothing.
+        if (Time.timeScale > 0 && m_canShoot && Input.GetKeyDown(KeyCode.Mouse0) && m_numberOfShots == 0)
         {
             m_chargeBar.gameObject.SetActive(false);
             m_canShoot = false;

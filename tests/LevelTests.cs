@@ -15,7 +15,12 @@ public class LevelTests
         TestGame.Start("MainState");
         AudioSource music = GameObject.FindGameObjectWithTag("JukeBox").GetComponent<AudioSource>();
         Host.Run("wait 5");
+        Host.Run("1 q");
+        Host.Run("w");
+        Host.Run("e");
         Host.Run("esc");
+        Host.Run("click");
+        Assert.Equal(10, TestGame.Player.GetComponent<Player>().Get<Inventory>("m_inventory").GetItemList()[0].amount);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(TestGame.Find("PauseMenu").activeSelf);
         Assert.False(music.isPlaying);
