@@ -51,14 +51,14 @@ public class PlayerMovement : MonoBehaviour
         if (horizontalMove == 0)
             m_animator.SetBool("isIdle", true);
 
-        if (horizontalMove <= 0.3 && m_animator.GetBool("isIdle") == false)
+        if (Mathf.Abs(horizontalMove) <= 0.3 && m_animator.GetBool("isIdle") == false)
             idleTime += Time.deltaTime;
 
         if (Mathf.Abs(horizontalMove) >= 0.3)
             m_animator.SetBool("isIdle", false);
 
-        // About one second of accumulated non-idle time forces the idle state once, then the count
-        // restarts.
+        // About one second of accumulated slow, non-idle movement forces the idle state once, then
+        // the count restarts.
         if (idleTime >= 1)
         {
             m_animator.SetBool("isIdle", true);

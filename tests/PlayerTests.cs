@@ -16,7 +16,11 @@ public class PlayerTests
         Host.Run("right x20");
         Assert.True(TestGame.Player.transform.position.x > 1);
         Assert.True(Controller.GetFacingRight());
-        Host.Run("left x40");
+        for (int i = 0; i < 60; i++)
+        {
+            Host.Run("left");
+            Assert.False(TestGame.Player.GetComponent<Animator>().GetBool("isIdle"));
+        }
         Assert.True(TestGame.Player.transform.position.x < 0);
         Assert.False(Controller.GetFacingRight());
         Assert.True(TestGame.Player.GetComponent<Animator>().GetBool("left"));
