@@ -14,8 +14,9 @@ public class ColoredHeaderAttribute : PropertyAttribute
     {
         this.titel = titel;
         this.fontSize = fontSize;
-        // Unparseable codes keep the white default. Names such as "yellow" also parse.
-        if (ColorUtility.TryParseHtmlString(colorCode, out Color parsedColor))
+        // Unparseable codes keep the white default. Names such as "yellow" also parse, and hex
+        // codes may leave out the leading #.
+        if (ColorUtility.TryParseHtmlString(colorCode, out Color parsedColor) || ColorUtility.TryParseHtmlString("#" + colorCode, out parsedColor))
         {
             this.color = parsedColor;
         }

@@ -53,6 +53,7 @@ public class EndMenu : MonoBehaviour
     /// </summary>
     private void OnValidate()
     {
+        if (titel == null) return;
         switch (currentState)
         {
             case State.Victory:

@@ -51,9 +51,13 @@ public class PlayerController : MonoBehaviour
             if (colliders[i].gameObject != gameObject)
             {
                 m_Grounded = true;
-                // Fires OnLandEvent only on the step the player lands, not on every grounded step.
+                // Fires OnLandEvent once on the step the player lands, not on every grounded step
+                // nor for each ground collider.
                 if (!wasGrounded)
+                {
                     OnLandEvent.Invoke();
+                    wasGrounded = true;
+                }
             }
         }
 

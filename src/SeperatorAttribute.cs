@@ -20,8 +20,8 @@ public class SeperatorAttribute : PropertyAttribute
     {
         height = h;
         spacing = s;
-        // Falls back to white if the code does not parse.
-        if (ColorUtility.TryParseHtmlString(colorCode, out Color parsedColor))
+        // Falls back to white if the code does not parse; hex codes may leave out the leading #.
+        if (ColorUtility.TryParseHtmlString(colorCode, out Color parsedColor) || ColorUtility.TryParseHtmlString("#" + colorCode, out parsedColor))
         {
             this.color = parsedColor;
         }
