@@ -38,13 +38,11 @@ public class InkAttribute: PropertyAttribute
         // becomes 0.
         if(i > 1)
         {
-            var j = 1f;
-            i = j;
+            i = 1f;
         }
         else if ( i < 0 )
         {
-            var j = 0f;
-            i = j;
+            i = 0f;
         }
 
         return i;
@@ -65,16 +63,14 @@ public class InkAttribute: PropertyAttribute
         // about 0.502f.
         if(i > 255)
         {
-            var j = 255;
-            i = j;
+            i = 255;
         }
         else if (i < 0)
         {
-            var j = 0;
-            i = j;
+            i = 0;
         }
 
-        float a = (float)i / 255f;
+        float a = i / 255f;
 
         return ValidateColorCode(a);
     }

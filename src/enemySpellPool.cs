@@ -57,10 +57,8 @@ public class enemySpellPool : MonoBehaviour
 
     public void CastSpell(GameObject enemy, GameObject spellType, Vector3 playerPosition)
     {
-        GameObject tempSpell;
-
         // The pool never grows; more than spellAmount spells active at once throws here.
-        if (!notInUse.TryPeek(out tempSpell))
+        if (!notInUse.TryPeek(out _))
         {
             throw new System.Exception("Error, Queue of Spells not in use is empty.");
         }
