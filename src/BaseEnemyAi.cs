@@ -109,8 +109,8 @@ public class BaseEnemyAi : MonoBehaviour
         RaycastHit2D cast = Physics2D.Raycast(Pos, dir, board.movementSpeed / 2, layer);
         return cast.collider;
     }
-    private bool CheckForWallAtPosition(Vector3 dir){
-        RaycastHit2D cast = Physics2D.Raycast(dir, randomDir, board.movementSpeed + board.jumpHeight/2, layer);
+    private bool CheckForWallAtPosition(Vector3 position){
+        RaycastHit2D cast = Physics2D.Raycast(position, randomDir, board.movementSpeed + board.jumpHeight/2, layer);
         return cast.collider;
     }
 
@@ -118,13 +118,13 @@ public class BaseEnemyAi : MonoBehaviour
     /// The parameter is a world position to probe downward from. Jump-capable enemies probe deeper,
     /// so drops within jump reach still count as floor.
     /// </summary>
-    private bool CheckForFloor(Vector3 dir){       
+    private bool CheckForFloor(Vector3 position){       
         float float_x_ray = board.movementSpeed;
 
         if (!jumpingNotAllowed){
             float_x_ray = board.movementSpeed + board.jumpHeight/2;
         }
-        RaycastHit2D cast = Physics2D.Raycast(dir, Vector2.down, float_x_ray, layer);
+        RaycastHit2D cast = Physics2D.Raycast(position, Vector2.down, float_x_ray, layer);
         return cast.collider;
     }
 
@@ -370,7 +370,7 @@ public class BaseEnemyAi : MonoBehaviour
             // The original colour is restored first, so a hit flash is not frozen into the
             // dissolve material.
             this.gameObject.GetComponent<SpriteRenderer>().color = board.originalColor;
-            ((Renderer)this.gameObject.GetComponent<SpriteRenderer>()).material = board.disolveMaterial;
+            this.gameObject.GetComponent<SpriteRenderer>().material = board.disolveMaterial;
             MonsterSound("death");
             StartCoroutine(DeathEffect());
             m_particleSystem.Play();
@@ -383,7 +383,7 @@ public class BaseEnemyAi : MonoBehaviour
         float k = 0;
             // Thirty steps of 0.05 s ramp _Threshold from 0 to 29/30 over about 1.5 s.
             while (k < 30){
-                ((Renderer)this.gameObject.GetComponent<SpriteRenderer>()).material.SetFloat("_Threshold", k/30);
+                this.gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Threshold", k/30);
                 yield return new WaitForSeconds(0.05f);
                 k++;
             }
@@ -484,7 +484,7 @@ public class BaseEnemyAi : MonoBehaviour
     private void MonsterSound(string ending){
         // Sound names follow the pattern "<monstertype>_<ending>", for example "frog_attack". A
         // name missing from the SFX library plays nothing.
-        string temporary = board.monsterType.ToString().ToLower() + "_" + ending;
-        AudioManager.GetInstance().PlaySFXAt(temporary ,transform.position);
+        string clipName = board.monsterType.ToString().ToLower() + "_" + ending;
+        AudioManager.GetInstance().PlaySFXAt(clipName ,transform.position);
     }
 }

@@ -94,15 +94,15 @@ public class BlackBoard : MonoBehaviour
 
     [Seperator("yellow",2,5)]
     [ColoredHeader("Stats",250,250,150)]
-    [SerializeField, EnumHide("_boardType", 2, true), Range(1, 10)] float _maxHealth;
+    [SerializeField, EnumHide("_boardType", (int)BlackBoardType.Enemy_NoSpawnPoints, true), Range(1, 10)] float _maxHealth;
     float _health;
     [SerializeField, Range(1, 10)] float _movementSpeed;
-    [SerializeField, EnumHide("_boardType", 2, true), Range(0.1f, 10)] float _attackCoolDown;
+    [SerializeField, EnumHide("_boardType", (int)BlackBoardType.Enemy_NoSpawnPoints, true), Range(0.1f, 10)] float _attackCoolDown;
     [SerializeField, Range(0, 4)] int _jumpHeight;
     [SerializeField, Range(1, 10)] float _jumpForce = 2f;
 
     //Finder
-    [SerializeField, EnumHide("_boardType", 2, true), Range(0, 10)] float _minDistanceToPlayer;
+    [SerializeField, EnumHide("_boardType", (int)BlackBoardType.Enemy_NoSpawnPoints, true), Range(0, 10)] float _minDistanceToPlayer;
     float _distanceToPlayer = 0f;
     Vector2 _direction;
 
